@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+public class CISResponseAction : ICISResponseAction1, IIterator1
+{
+private unsafe CSubmissionContext* m_pContext;
+private List<CCISResponseData> m_ResponseData;
+private ValueType m_enumerator;
+public CISResponseAction()
+{
+	m_ResponseData = new List<CCISResponseData>();
+}
+public virtual IIterator1 Iterator
+{
+get
+{
+	return this;
+}
+}
+}
