@@ -17,4 +17,15 @@ get
 	return this;
 }
 }
+public virtual bool MoveNext()
+{
+	m_ResponseData.Add(new CCISResponseData());
+	return true;
+}
+
+public unsafe void Initialise(/*native*/ CSubmissionContext* pContext)
+{
+	m_pContext = pContext;
+	GC.KeepAlive(this);
+}
 }

@@ -81,6 +81,25 @@ get
 	return YesNoNAType1.Yes;
 }
 }
+public virtual unsafe bool MoveNext()
+{
+	CISReturnDataProviderImpl* pImpl = m_pImpl;
+	uint current = *(uint*)((byte*)pImpl + 8);
+	NativeSubcontractorReturnRef* pCurrent = (NativeSubcontractorReturnRef*)((byte*)pImpl + 12);
+	if(current != *(uint*)((byte*)pImpl + 4))
+	{
+		NativeMethods.AssignSubcontractorReturnRef(pCurrent, current);
+		*(int*)((byte*)m_pImpl + 8) += 4;
+		SubcontractorReturnDataProvider pCurrentSC = new SubcontractorReturnDataProvider();
+		pCurrentSC.Initialise(pCurrent);
+		m_pCurrentSC = pCurrentSC;
+		GC.KeepAlive(this);
+		return true;
+	}
+	NativeMethods.AssignSubcontractorReturnRef(pCurrent, 0);
+	GC.KeepAlive(this);
+	return false;
+}
 public virtual IIterator1 Iterator
 {
 get
@@ -146,6 +165,26 @@ get
 
 public virtual void SubmissionPosted()
 {
+}
+public virtual unsafe void SubmissionComplete([In][Out] ref SubmissionResult eResult)
+{
+	if(eResult == SubmissionResult.Success)
+	{
+		NativeMethods.RecordLastSubmittedDate(m_pContext);
+	}
+	GC.KeepAlive(this);
+}
+public unsafe void Initialise(/*native*/ CSubmissionContext* pContext)
+{
+	m_pContext = pContext;
+	NativeMethods.PrepareSubmissionContext(pContext);
+	m_pContractor = new ContractorDataProvider2();
+	m_pContractor.Initialise(pContext);
+	CISReturnDataProviderImpl* pImpl = (CISReturnDataProviderImpl*)NativeMethods.@new(16u);
+	NativeMethods.GetCISReturnRef(pContext, (NativeCISReturnRef*)pImpl);
+	NativeMethods.GetSubcontractorReturnRange(pContext, (uint*)((byte*)pImpl + 8), (uint*)((byte*)pImpl + 4));
+	m_pImpl = pImpl;
+	GC.KeepAlive(this);
 }
 
 protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)

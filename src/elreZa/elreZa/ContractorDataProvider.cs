@@ -26,6 +26,24 @@ private unsafe void FreeImpl()
 	GC.KeepAlive(this);
 }
 
+public virtual unsafe string UTR
+{
+get
+{
+	string strValue = new string(NativeMethods.GetContractorUTR(NativeMethods.GetSettings((NativeRecord*)m_pImpl)));
+	GC.KeepAlive(this);
+	return strValue;
+}
+}
+public virtual unsafe string AOref
+{
+get
+{
+	string strValue = new string(NativeMethods.GetAccountsOfficeReference(NativeMethods.GetSettings((NativeRecord*)m_pImpl)));
+	GC.KeepAlive(this);
+	return strValue;
+}
+}
 public virtual IAddress1 EmployerAddress
 {
 get
@@ -53,6 +71,14 @@ get
 {
 	return NonPAYETaxReferenceType.None;
 }
+}
+
+public unsafe void Initialise(/*native*/ CSubmissionContext* pContext)
+{
+	ContractorDataProvider2Impl* pImpl = (ContractorDataProvider2Impl*)NativeMethods.@new(4u);
+	NativeMethods.GetSettingsRef(pContext, (NativeRecord*)pImpl);
+	m_pImpl = pImpl;
+	GC.KeepAlive(this);
 }
 
 protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)

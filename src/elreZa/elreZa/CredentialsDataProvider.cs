@@ -74,12 +74,62 @@ get
 	}
 }
 }
+public virtual string Line1
+{
+get
+{
+	return "";
+}
+}
+public virtual string Line2
+{
+get
+{
+	return "";
+}
+}
+public virtual string Line3
+{
+get
+{
+	return "";
+}
+}
+public virtual string Line4
+{
+get
+{
+	return "";
+}
+}
+public virtual string Line5
+{
+get
+{
+	return "";
+}
+}
 public virtual string Country
 {
 get
 {
 	return "";
 }
+}
+public virtual string Postcode
+{
+get
+{
+	return "";
+}
+}
+
+public unsafe void Initialise(/*native*/ CSubmissionContext* pContext)
+{
+	CredentialsDataProviderImpl* pImpl = (CredentialsDataProviderImpl*)NativeMethods.@new(4u);
+	NativeMethods.GetSettingsRef(pContext, (NativeRecord*)pImpl);
+	m_pImpl = pImpl;
+	GC.KeepAlive(this);
 }
 
 protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)

@@ -54,6 +54,27 @@ public virtual unsafe bool MoveNext()
 	return false;
 }
 
+public unsafe void Initialise(/*native*/ CSubmissionContext* pContext)
+{
+	m_pContext = pContext;
+	ECSaleDataProviderImpl* pImpl = (ECSaleDataProviderImpl*)NativeMethods.@new(20u);
+	NativeMethods.GetECSaleRange(pContext, (uint*)((byte*)pImpl + 12), (uint*)((byte*)pImpl + 4));
+	m_pImpl = pImpl;
+	GC.KeepAlive(this);
+}
+
+private unsafe void FreeImpl()
+{
+	ECSaleDataProviderImpl* pImpl = m_pImpl;
+	if(pImpl != null)
+	{
+		NativeMethods.AssignECSaleRef((NativeECSaleRef*)((byte*)pImpl + 16), 0);
+		NativeMethods.delete(pImpl, 20u);
+	}
+	m_pImpl = null;
+	GC.KeepAlive(this);
+}
+
 protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
 {
 	if(bDisposing)

@@ -74,6 +74,27 @@ public virtual unsafe bool MoveNext()
 	return bMore;
 }
 
+public unsafe void Initialise(/*native*/ CSubmissionContext* pContext)
+{
+	m_pContext = pContext;
+	ECSalesListResponseActionImpl* pImpl = (ECSalesListResponseActionImpl*)NativeMethods.@new(16u);
+	NativeMethods.GetECSaleRange(pContext, (uint*)((byte*)pImpl + 12), (uint*)((byte*)pImpl + 4));
+	*(int*)((byte*)pImpl + 12) -= 4;
+	m_pImpl = pImpl;
+	GC.KeepAlive(this);
+}
+
+private unsafe void FreeImpl()
+{
+	ECSalesListResponseActionImpl* pImpl = m_pImpl;
+	if(pImpl != null)
+	{
+		NativeMethods.delete(pImpl, 16u);
+	}
+	m_pImpl = null;
+	GC.KeepAlive(this);
+}
+
 protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
 {
 	if(bDisposing)

@@ -24,6 +24,33 @@ get
 	return "";
 }
 }
+public virtual unsafe string Forename
+{
+get
+{
+	string strValue = new string(NativeMethods.GetForename(NativeMethods.GetSubcontractor((NativeSubcontractorRef*)((byte*)m_pImpl + 16))));
+	GC.KeepAlive(this);
+	return strValue;
+}
+}
+public virtual unsafe string Surname
+{
+get
+{
+	string strValue = new string(NativeMethods.GetSurname(NativeMethods.GetSubcontractor((NativeSubcontractorRef*)((byte*)m_pImpl + 16))));
+	GC.KeepAlive(this);
+	return strValue;
+}
+}
+public virtual unsafe string UTR
+{
+get
+{
+	string strValue = new string(NativeMethods.GetUTR(NativeMethods.GetSubcontractor((NativeSubcontractorRef*)((byte*)m_pImpl + 16))));
+	GC.KeepAlive(this);
+	return strValue;
+}
+}
 public virtual IAddress1 Address
 {
 get
@@ -102,6 +129,34 @@ get
 {
 	return "";
 }
+}
+
+public unsafe void Initialise(/*native*/ CSubmissionContext* pContext)
+{
+	m_pContext = pContext;
+	SubcontractorDataProviderImpl* pImpl = (SubcontractorDataProviderImpl*)NativeMethods.@new(20u);
+	NativeMethods.GetSubcontractorRange(pContext, (uint*)((byte*)pImpl + 12), (uint*)((byte*)pImpl + 4));
+	m_pImpl = pImpl;
+	GC.KeepAlive(this);
+}
+
+public unsafe CISRequestActionType1 GetAction()
+{
+	CISRequestActionType1 eAction = NativeMethods.GetCISAction(m_pContext);
+	GC.KeepAlive(this);
+	return eAction;
+}
+
+private unsafe void FreeImpl()
+{
+	SubcontractorDataProviderImpl* pImpl = m_pImpl;
+	if(pImpl != null)
+	{
+		NativeMethods.DestroySubcontractorRef((NativeSubcontractorRef*)((byte*)pImpl + 16));
+		NativeMethods.delete(pImpl, 20u);
+	}
+	m_pImpl = null;
+	GC.KeepAlive(this);
 }
 
 protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)

@@ -34,6 +34,33 @@ get
 	return "";
 }
 }
+public virtual unsafe string Forename
+{
+get
+{
+	string strValue = new string(NativeMethods.GetForename(NativeMethods.GetReturnSubcontractor(NativeMethods.GetSubcontractorReturn((NativeSubcontractorReturnRef*)m_pImpl))));
+	GC.KeepAlive(this);
+	return strValue;
+}
+}
+public virtual unsafe string Surname
+{
+get
+{
+	string strValue = new string(NativeMethods.GetSurname(NativeMethods.GetReturnSubcontractor(NativeMethods.GetSubcontractorReturn((NativeSubcontractorReturnRef*)m_pImpl))));
+	GC.KeepAlive(this);
+	return strValue;
+}
+}
+public virtual unsafe string UTR
+{
+get
+{
+	string strValue = new string(NativeMethods.GetUTR(NativeMethods.GetReturnSubcontractor(NativeMethods.GetSubcontractorReturn((NativeSubcontractorReturnRef*)m_pImpl))));
+	GC.KeepAlive(this);
+	return strValue;
+}
+}
 public virtual IAddress1 Address
 {
 get
@@ -47,6 +74,14 @@ get
 {
 	return "";
 }
+}
+
+public unsafe void Initialise(NativeSubcontractorReturnRef* pReturn)
+{
+	SubcontractorReturnDataProviderImpl* pImpl = (SubcontractorReturnDataProviderImpl*)NativeMethods.@new(4u);
+	NativeMethods.AssignSubcontractorReturnRef((NativeSubcontractorReturnRef*)pImpl, *(uint*)pReturn);
+	m_pImpl = pImpl;
+	GC.KeepAlive(this);
 }
 
 protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
