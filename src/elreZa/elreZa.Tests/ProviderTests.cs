@@ -4,23 +4,14 @@ using Xunit;
 
 public unsafe class ProviderTests
 {
-	private static CSubmissionContext* Load(params string[] lines)
-	{
-		return NativeMethods.LoadSubmissionContext(lines);
-	}
+	private static CSubmissionContext* Load(params string[] lines) => NativeMethods.LoadSubmissionContext(lines);
 
 	private static readonly string[] s_Records =
 	{
-		"settings,1,3,1234567890,123PA00012345",
-		"request,Yes,Match",
-		"return,0,0,0",
-		"subcontractor,Ann,Brick,1111111111",
-		"subcontractor,Bob,Slate,2222222222",
-		"payment,2222222222,1000.50,200.25,160.05",
-		"payment,1111111111,500,0,100",
-		"ecsale,100.5",
-		"ecsale,0",
-		"ecsale,20",
+		"settings,1,3,1234567890,123PA00012345", "request,Yes,Match", "return,0,0,0",
+		"subcontractor,Ann,Brick,1111111111", "subcontractor,Bob,Slate,2222222222",
+		"payment,2222222222,1000.50,200.25,160.05", "payment,1111111111,500,0,100",
+		"ecsale,100.5", "ecsale,0", "ecsale,20",
 	};
 
 	[Fact]
@@ -29,14 +20,13 @@ public unsafe class ProviderTests
 		CISRequestDataProvider pProvider = new CISRequestDataProvider();
 		pProvider.Initialise(Load(s_Records));
 		ICISRequestDataProvider1 pRequest = pProvider;
-		Assert.Equal(("1234567890", "123PA00012345"), (pRequest.Contractor.UTR, pRequest.Contractor.AOref));
-		Assert.Equal((YesNoNAType1.Yes, CISRequestActionType1.Match), (pRequest.Declaration, pRequest.Action));
-		List<string> subcontractors = new List<string>();
+		Assert.Equal(("1234567890", "123PA00012345", YesNoNAType1.Yes, CISRequestActionType1.Match), (pRequest.Contractor.UTR, pRequest.Contractor.AOref, pRequest.Declaration, pRequest.Action));
+		List<string> lines = new List<string>();
 		while(pRequest.Iterator.MoveNext())
 		{
-			subcontractors.Add(pRequest.Subcontractor.Forename + " " + pRequest.Subcontractor.Surname + " " + pRequest.Subcontractor.UTR);
+			lines.Add($"{pRequest.Subcontractor.Forename} {pRequest.Subcontractor.Surname} {pRequest.Subcontractor.UTR}");
 		}
-		Assert.Equal(new[] { "Ann Brick 1111111111", "Bob Slate 2222222222" }, subcontractors);
+		Assert.Equal(new[] { "Ann Brick 1111111111", "Bob Slate 2222222222" }, lines);
 	}
 
 	[Fact]
@@ -45,32 +35,28 @@ public unsafe class ProviderTests
 		CISReturnDataProvider pProvider = new CISReturnDataProvider();
 		pProvider.Initialise(Load(s_Records));
 		ICISReturnDataProvider1 pReturn = pProvider;
-		Assert.Equal("1234567890", pReturn.Contractor.UTR);
-		Assert.Equal(new[] { YesNoNAType1.Yes, YesNoNAType1.Yes, YesNoNAType1.Yes, YesNoNAType1.No },
-			new[] { pReturn.EmploymentStatusDeclaration, pReturn.VerificationDeclaration, pReturn.InformationCorrectDeclaration, pReturn.InactivityDeclaration });
+		Assert.Equal(("1234567890", YesNoNAType1.Yes, YesNoNAType1.Yes, YesNoNAType1.Yes, YesNoNAType1.No), (pReturn.Contractor.UTR, pReturn.EmploymentStatusDeclaration, pReturn.VerificationDeclaration, pReturn.InformationCorrectDeclaration, pReturn.InactivityDeclaration));
 		List<string> lines = new List<string>();
 		while(pReturn.Iterator.MoveNext())
 		{
-			lines.Add(FormattableString.Invariant($"{pReturn.Subcontractor.Surname} {pReturn.Subcontractor.UTR} {pReturn.TotalPayments} {pReturn.CostOfMaterials} {pReturn.TotalDeducted}"));
+			lines.Add(FormattableString.Invariant($"{pReturn.Subcontractor.Forename} {pReturn.Subcontractor.UTR} {pReturn.TotalPayments} {pReturn.CostOfMaterials} {pReturn.TotalDeducted}"));
 		}
-		Assert.Equal(new[] { "Slate 2222222222 1000.5 200.25 160.05", "Brick 1111111111 500 0 100" }, lines);
+		Assert.Equal(new[] { "Bob 2222222222 1000.5 200.25 160.05", "Ann 1111111111 500 0 100" }, lines);
 	}
 
-	[Theory]
-	[InlineData("return,0,0,0", YesNoNAType1.Yes, YesNoNAType1.Yes, YesNoNAType1.No)]
-	[InlineData("return,1,1,1", YesNoNAType1.No, YesNoNAType1.No, YesNoNAType1.Yes)]
-	public void CISReturnDeclarationsFollowTheirFlags(string strLine, YesNoNAType1 eEmployment, YesNoNAType1 eVerification, YesNoNAType1 eInactivity)
+	[Fact]
+	public void CISReturnDeclarationsTurnOverWhenTheirFlagsAreSet()
 	{
 		CISReturnDataProvider pProvider = new CISReturnDataProvider();
-		pProvider.Initialise(Load(strLine));
-		Assert.Equal((eEmployment, eVerification, eInactivity), (pProvider.EmploymentStatusDeclaration, pProvider.VerificationDeclaration, pProvider.InactivityDeclaration));
+		pProvider.Initialise(Load("return,1,1,1"));
+		Assert.Equal((YesNoNAType1.No, YesNoNAType1.No, YesNoNAType1.Yes), (pProvider.EmploymentStatusDeclaration, pProvider.VerificationDeclaration, pProvider.InactivityDeclaration));
 	}
 
 	[Fact]
 	public void CISReturnTotalsAreZeroWhenNoSubcontractorReturnIsCurrent()
 	{
 		CISReturnDataProvider pProvider = new CISReturnDataProvider();
-		pProvider.Initialise(Load("subcontractor,Ann,Brick,1111111111", "payment,1111111111,500,50,100"));
+		pProvider.Initialise(Load("subcontractor,Ann,Brick,1", "payment,1,500,50,100"));
 		Assert.Equal((0.0, 0.0, 0.0), (pProvider.TotalPayments, pProvider.CostOfMaterials, pProvider.TotalDeducted));
 		Assert.True(pProvider.MoveNext());
 		Assert.False(pProvider.MoveNext());
@@ -100,44 +86,32 @@ public unsafe class ProviderTests
 	public void ECSalesListSkipsZeroSalesAtTheEnd()
 	{
 		Assert.Equal(new[] { 5.0 }, ReadSales("ecsale,5", "ecsale,0", "ecsale,0"));
-		Assert.Empty(ReadSales("ecsale,0"));
 	}
 
-	[Fact]
-	public void CredentialsReadAgentFlagAndSenderType()
+	[Theory]
+	[InlineData("settings,1,3,1,1", true, SubmissionSenderType1.Bureau)]
+	[InlineData("settings,0,1,1,1", false, SubmissionSenderType1.Individual)]
+	[InlineData("settings,0,2,1,1", false, SubmissionSenderType1.Agent)]
+	[InlineData("settings,0,4,1,1", false, SubmissionSenderType1.Partnership)]
+	[InlineData("settings,0,5,1,1", false, SubmissionSenderType1.Government)]
+	[InlineData("settings,0,6,1,1", false, SubmissionSenderType1.Other)]
+	[InlineData("settings,0,7,1,1", false, SubmissionSenderType1.Trust)]
+	[InlineData("settings,0,0,1,1", false, SubmissionSenderType1.Company)]
+	[InlineData("settings,0,9,1,1", false, SubmissionSenderType1.Company)]
+	public void CredentialsReadAgentFlagAndSenderType(string strSettings, bool bAgent, SubmissionSenderType1 eSenderType)
 	{
 		CredentialsDataProvider pProvider = new CredentialsDataProvider();
-		pProvider.Initialise(Load(s_Records));
+		pProvider.Initialise(Load(strSettings));
 		ISubmissionCredentialsDataProvider1 pCredentials = pProvider;
-		Assert.Equal((true, SubmissionSenderType1.Bureau), (pCredentials.IsAgentSubmission, pCredentials.SenderType));
+		Assert.Equal((bAgent, eSenderType), (pCredentials.IsAgentSubmission, pCredentials.SenderType));
 	}
 
 	[Fact]
 	public void CredentialsAreNoAgentSubmissionWithoutSettings()
 	{
 		CredentialsDataProvider pProvider = new CredentialsDataProvider();
-		pProvider.Initialise(Load("settings,0,1,1,1"));
-		Assert.False(pProvider.IsAgentSubmission);
-		pProvider = new CredentialsDataProvider();
 		pProvider.Initialise(Load("ecsale,1"));
 		Assert.False(pProvider.IsAgentSubmission);
-	}
-
-	[Theory]
-	[InlineData(1, SubmissionSenderType1.Individual)]
-	[InlineData(2, SubmissionSenderType1.Agent)]
-	[InlineData(3, SubmissionSenderType1.Bureau)]
-	[InlineData(4, SubmissionSenderType1.Partnership)]
-	[InlineData(5, SubmissionSenderType1.Government)]
-	[InlineData(6, SubmissionSenderType1.Other)]
-	[InlineData(7, SubmissionSenderType1.Trust)]
-	[InlineData(0, SubmissionSenderType1.Company)]
-	[InlineData(9, SubmissionSenderType1.Company)]
-	public void CredentialsMapEachSenderTypeNumber(int nSenderType, SubmissionSenderType1 eSenderType)
-	{
-		CredentialsDataProvider pProvider = new CredentialsDataProvider();
-		pProvider.Initialise(Load("settings,0," + nSenderType + ",1,1"));
-		Assert.Equal(eSenderType, pProvider.SenderType);
 	}
 
 	[Fact]

@@ -1,35 +1,25 @@
 // The providers' native parts, laid out with 4-byte fields at the offsets that the providers read.
 public struct SubcontractorDataProviderImpl
 {
-	public uint m_uFirst;
-	public uint m_uLast;
-	public uint m_uEnd;
-	public uint m_uNext;
+	public uint m_uFirst, m_uLast, m_uEnd, m_uNext;
 	public NativeSubcontractorRef m_Current;
 }
 
 public struct ECSaleDataProviderImpl
 {
-	public uint m_uFirst;
-	public uint m_uLast;
-	public uint m_uEnd;
-	public uint m_uNext;
+	public uint m_uFirst, m_uLast, m_uEnd, m_uNext;
 	public NativeECSaleRef m_Current;
 }
 
 public struct ECSalesListResponseActionImpl
 {
-	public uint m_uFirst;
-	public uint m_uLast;
-	public uint m_uEnd;
-	public uint m_uCurrent;
+	public uint m_uFirst, m_uLast, m_uEnd, m_uCurrent;
 }
 
 public struct CISReturnDataProviderImpl
 {
 	public NativeCISReturnRef m_CISReturn;
-	public uint m_uLast;
-	public uint m_uNext;
+	public uint m_uLast, m_uNext;
 	public NativeSubcontractorReturnRef m_Current;
 }
 
