@@ -87,6 +87,11 @@ public interface ISubcontractorPartnershipDataProvider1
 public interface ICISResponseAction1
 {
 	IIterator1 Iterator { get; }
+	string UTR { set; }
+	CISResponseMatchedType1 Matched { set; }
+	CISResponseTaxTreatmentType1 TaxTreatment { set; }
+	string VerificationNumber { set; }
+	void Execute();
 }
 
 public interface ICISRequestDataProvider1
@@ -126,6 +131,7 @@ public interface IECSalesListAction1
 	double TotalAcknowledgedSales { set; }
 	System.DateTime DueDate { set; }
 	IIterator1 Iterator { get; }
+	void Execute();
 }
 
 public interface IECSalesListDataProvider1

@@ -50,6 +50,9 @@ public unsafe struct CSubmissionContext
 	public CISRequestActionType1 m_eCISAction;
 	public NativeHandleRange m_Subcontractors, m_SubcontractorReturns, m_ECSales;
 	public DateTime m_dtLastSubmitted;
+	public char* m_szDeclarationReference, m_szReceiptTimestamp;
+	public int m_lSuccessfulLineCount;
+	public double m_dfTotalAcknowledgedSales, m_dtDueDate;
 }
 
 public static unsafe partial class NativeMethods
@@ -149,6 +152,27 @@ public static unsafe partial class NativeMethods
 	public static void GetSubcontractorRange(CSubmissionContext* pContext, uint* pFirst, uint* pLast) => (*pFirst, *pLast) = (pContext->m_Subcontractors.m_uFirst, pContext->m_Subcontractors.m_uLast);
 	public static void GetSubcontractorReturnRange(CSubmissionContext* pContext, uint* pFirst, uint* pLast) => (*pFirst, *pLast) = (pContext->m_SubcontractorReturns.m_uFirst, pContext->m_SubcontractorReturns.m_uLast);
 	public static void GetECSaleRange(CSubmissionContext* pContext, uint* pFirst, uint* pLast) => (*pFirst, *pLast) = (pContext->m_ECSales.m_uFirst, pContext->m_ECSales.m_uLast);
+
+	// HMRC's answers: a CIS verification lands on the subcontractor with its UTR, an EC Sales List receipt on the context.
+	public static void RecordCISVerification(CSubmissionContext* pContext, string strUTR, CISResponseMatchedType1 eMatched, CISResponseTaxTreatmentType1 eTaxTreatment, string strVerificationNumber)
+	{
+		CDPersistentSubcontractor* pSubcontractor = (CDPersistentSubcontractor*)Record(FindSubcontractor(pContext, strUTR));
+		if(pSubcontractor != null)
+		{
+			pSubcontractor->m_eMatched = eMatched;
+			pSubcontractor->m_eTaxTreatment = eTaxTreatment;
+			pSubcontractor->m_szVerificationNumber = Copy(strVerificationNumber);
+		}
+	}
+
+	public static void RecordECSalesListReceipt(CSubmissionContext* pContext, string strDeclarationReference, string strReceiptTimestamp, int lSuccessfulLineCount, double dfTotalAcknowledgedSales, double dtDueDate)
+	{
+		pContext->m_szDeclarationReference = Copy(strDeclarationReference);
+		pContext->m_szReceiptTimestamp = Copy(strReceiptTimestamp);
+		pContext->m_lSuccessfulLineCount = lSuccessfulLineCount;
+		pContext->m_dfTotalAcknowledgedSales = dfTotalAcknowledgedSales;
+		pContext->m_dtDueDate = dtDueDate;
+	}
 
 	public static bool HasSettings(NativeRecord* pRef) => pRef->m_uHandle != 0;
 	public static CDPersistentESubmissionSettings* GetSettings(NativeRecord* pRef) => (CDPersistentESubmissionSettings*)Record(pRef->m_uHandle);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 public unsafe class ProviderTests
@@ -9,8 +10,8 @@ public unsafe class ProviderTests
 	private static readonly string[] s_Records =
 	{
 		"settings,1,3,1234567890,123PA00012345", "request,Yes,Match", "return,0,0,0",
-		"subcontractor,Ann,Brick,1111111111", "subcontractor,Bob,Slate,2222222222",
-		"payment,2222222222,1000.50,200.25,160.05", "payment,1111111111,500,0,100",
+		"subcontractor,Ann,Brick,U1", "subcontractor,Bob,Slate,U2",
+		"payment,U2,1000.50,200.25,160.05", "payment,U1,500,0,100",
 		"ecsale,100.5", "ecsale,0", "ecsale,20",
 	};
 
@@ -26,7 +27,7 @@ public unsafe class ProviderTests
 		{
 			lines.Add($"{pRequest.Subcontractor.Forename} {pRequest.Subcontractor.Surname} {pRequest.Subcontractor.UTR}");
 		}
-		Assert.Equal(new[] { "Ann Brick 1111111111", "Bob Slate 2222222222" }, lines);
+		Assert.Equal(new[] { "Ann Brick U1", "Bob Slate U2" }, lines);
 	}
 
 	[Fact]
@@ -41,7 +42,7 @@ public unsafe class ProviderTests
 		{
 			lines.Add(FormattableString.Invariant($"{pReturn.Subcontractor.Forename} {pReturn.Subcontractor.UTR} {pReturn.TotalPayments} {pReturn.CostOfMaterials} {pReturn.TotalDeducted}"));
 		}
-		Assert.Equal(new[] { "Bob 2222222222 1000.5 200.25 160.05", "Ann 1111111111 500 0 100" }, lines);
+		Assert.Equal(new[] { "Bob U2 1000.5 200.25 160.05", "Ann U1 500 0 100" }, lines);
 	}
 
 	[Fact]
@@ -89,19 +90,19 @@ public unsafe class ProviderTests
 	}
 
 	[Theory]
-	[InlineData("settings,1,3,1,1", true, SubmissionSenderType1.Bureau)]
-	[InlineData("settings,0,1,1,1", false, SubmissionSenderType1.Individual)]
-	[InlineData("settings,0,2,1,1", false, SubmissionSenderType1.Agent)]
-	[InlineData("settings,0,4,1,1", false, SubmissionSenderType1.Partnership)]
-	[InlineData("settings,0,5,1,1", false, SubmissionSenderType1.Government)]
-	[InlineData("settings,0,6,1,1", false, SubmissionSenderType1.Other)]
-	[InlineData("settings,0,7,1,1", false, SubmissionSenderType1.Trust)]
-	[InlineData("settings,0,0,1,1", false, SubmissionSenderType1.Company)]
-	[InlineData("settings,0,9,1,1", false, SubmissionSenderType1.Company)]
+	[InlineData("1,3", true, SubmissionSenderType1.Bureau)]
+	[InlineData("0,1", false, SubmissionSenderType1.Individual)]
+	[InlineData("0,2", false, SubmissionSenderType1.Agent)]
+	[InlineData("0,4", false, SubmissionSenderType1.Partnership)]
+	[InlineData("0,5", false, SubmissionSenderType1.Government)]
+	[InlineData("0,6", false, SubmissionSenderType1.Other)]
+	[InlineData("0,7", false, SubmissionSenderType1.Trust)]
+	[InlineData("0,0", false, SubmissionSenderType1.Company)]
+	[InlineData("0,9", false, SubmissionSenderType1.Company)]
 	public void CredentialsReadAgentFlagAndSenderType(string strSettings, bool bAgent, SubmissionSenderType1 eSenderType)
 	{
 		CredentialsDataProvider pProvider = new CredentialsDataProvider();
-		pProvider.Initialise(Load(strSettings));
+		pProvider.Initialise(Load("settings," + strSettings + ",1,1"));
 		ISubmissionCredentialsDataProvider1 pCredentials = pProvider;
 		Assert.Equal((bAgent, eSenderType), (pCredentials.IsAgentSubmission, pCredentials.SenderType));
 	}
@@ -127,12 +128,51 @@ public unsafe class ProviderTests
 		foreach(ISubmissionProcessNotify2 pNotify in new ISubmissionProcessNotify2[] { pRequest, pReturn, pList })
 		{
 			pContext->m_dtLastSubmitted = default;
-			SubmissionResult eResult = SubmissionResult.Failure;
-			pNotify.SubmissionComplete(ref eResult);
-			Assert.Equal(default, pContext->m_dtLastSubmitted);
-			eResult = SubmissionResult.Success;
-			pNotify.SubmissionComplete(ref eResult);
-			Assert.Equal(DateTime.Today, pContext->m_dtLastSubmitted);
+			foreach(SubmissionResult eResult in new[] { SubmissionResult.Failure, SubmissionResult.Success })
+			{
+				SubmissionResult eNotified = eResult;
+				pNotify.SubmissionComplete(ref eNotified);
+				Assert.Equal(eResult == SubmissionResult.Success ? DateTime.Today : default, pContext->m_dtLastSubmitted);
+			}
 		}
+	}
+
+	[Fact]
+	public void CISResponseLandsOnEachSubcontractorWithItsUTR()
+	{
+		CSubmissionContext* pContext = Load(s_Records);
+		CISRequestDataProvider pProvider = new CISRequestDataProvider();
+		pProvider.Initialise(pContext);
+		ICISResponseAction1 pResponse = pProvider.ResponseHandler;
+		foreach(string[] f in new[] { "U2,Matched,Gross,V1", "U1,Unmatched,Unmatched,V2", "U9,Matched,Net,V3" }.Select(l => l.Split(',')))
+		{
+			Assert.True(pResponse.Iterator.MoveNext());
+			(pResponse.UTR, pResponse.Matched, pResponse.TaxTreatment, pResponse.VerificationNumber) = (f[0], Enum.Parse<CISResponseMatchedType1>(f[1]), Enum.Parse<CISResponseTaxTreatmentType1>(f[2]), f[3]);
+		}
+		pResponse.Execute();
+		string Result(string strUTR)
+		{
+			NativeSubcontractorRef subcontractor = new NativeSubcontractorRef { m_uHandle = NativeMethods.FindSubcontractor(pContext, strUTR) };
+			CDPersistentSubcontractor* pRecord = NativeMethods.GetSubcontractor(&subcontractor);
+			return $"{pRecord->m_eMatched} {pRecord->m_eTaxTreatment} {new string(pRecord->m_szVerificationNumber)}";
+		}
+		Assert.Equal(("Unmatched Unmatched V2", "Matched Gross V1"), (Result("U1"), Result("U2")));
+	}
+
+	[Fact]
+	public void ECSalesListAcknowledgementLandsOnTheContext()
+	{
+		CSubmissionContext* pContext = Load(s_Records);
+		ECSalesListDataProvider pProvider = new ECSalesListDataProvider();
+		pProvider.Initialise(pContext);
+		IECSalesListAction1 pAction = ((IECSalesListDataProvider2)pProvider).ResponseHandler;
+		(pAction.DeclarationReference, pAction.ReceiptTimestamp, pAction.SuccessfulLineCount, pAction.TotalAcknowledgedSales, pAction.DueDate) = ("D1", "2026-12-01T10:00:00", 2, 120.5, new DateTime(2027, 1, 14));
+		int lLines = 0;
+		while(pAction.Iterator.MoveNext())
+		{
+			lLines++;
+		}
+		pAction.Execute();
+		Assert.Equal(("D1", "2026-12-01T10:00:00", 2, 120.5, new DateTime(2027, 1, 14), 3), (new string(pContext->m_szDeclarationReference), new string(pContext->m_szReceiptTimestamp), pContext->m_lSuccessfulLineCount, pContext->m_dfTotalAcknowledgedSales, DateTime.FromOADate(pContext->m_dtDueDate), lLines));
 	}
 }

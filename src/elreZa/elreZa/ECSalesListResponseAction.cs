@@ -73,6 +73,11 @@ public virtual unsafe bool MoveNext()
 	GC.KeepAlive(this);
 	return bMore;
 }
+public virtual unsafe void Execute()
+{
+	NativeMethods.RecordECSalesListReceipt(m_pContext, m_strDeclarationReference, m_strReceiptTimestamp, m_lSuccessfulLineCount, m_dfTotalAcknowledgedSales, m_dtDueDate);
+	GC.KeepAlive(this);
+}
 
 public unsafe void Initialise(/*native*/ CSubmissionContext* pContext)
 {
