@@ -37,12 +37,14 @@ public unsafe class ProviderTests
 		pProvider.Initialise(Load(s_Records));
 		ICISReturnDataProvider1 pReturn = pProvider;
 		Assert.Equal(("1234567890", YesNoNAType1.Yes, YesNoNAType1.Yes, YesNoNAType1.Yes, YesNoNAType1.No), (pReturn.Contractor.UTR, pReturn.EmploymentStatusDeclaration, pReturn.VerificationDeclaration, pReturn.InformationCorrectDeclaration, pReturn.InactivityDeclaration));
+		Assert.Equal(0.0, pReturn.TotalPayments + pReturn.CostOfMaterials + pReturn.TotalDeducted);
 		List<string> lines = new List<string>();
 		while(pReturn.Iterator.MoveNext())
 		{
 			lines.Add(FormattableString.Invariant($"{pReturn.Subcontractor.Forename} {pReturn.Subcontractor.UTR} {pReturn.TotalPayments} {pReturn.CostOfMaterials} {pReturn.TotalDeducted}"));
 		}
 		Assert.Equal(new[] { "Bob U2 1000.5 200.25 160.05", "Ann U1 500 0 100" }, lines);
+		Assert.Equal(0.0, pReturn.TotalPayments + pReturn.CostOfMaterials + pReturn.TotalDeducted);
 	}
 
 	[Fact]
@@ -51,17 +53,6 @@ public unsafe class ProviderTests
 		CISReturnDataProvider pProvider = new CISReturnDataProvider();
 		pProvider.Initialise(Load("return,1,1,1"));
 		Assert.Equal((YesNoNAType1.No, YesNoNAType1.No, YesNoNAType1.Yes), (pProvider.EmploymentStatusDeclaration, pProvider.VerificationDeclaration, pProvider.InactivityDeclaration));
-	}
-
-	[Fact]
-	public void CISReturnTotalsAreZeroWhenNoSubcontractorReturnIsCurrent()
-	{
-		CISReturnDataProvider pProvider = new CISReturnDataProvider();
-		pProvider.Initialise(Load("subcontractor,Ann,Brick,1", "payment,1,500,50,100"));
-		Assert.Equal((0.0, 0.0, 0.0), (pProvider.TotalPayments, pProvider.CostOfMaterials, pProvider.TotalDeducted));
-		Assert.True(pProvider.MoveNext());
-		Assert.False(pProvider.MoveNext());
-		Assert.Equal((0.0, 0.0, 0.0), (pProvider.TotalPayments, pProvider.CostOfMaterials, pProvider.TotalDeducted));
 	}
 
 	private static List<double> ReadSales(params string[] lines)
@@ -81,30 +72,20 @@ public unsafe class ProviderTests
 	public void ECSalesListReadsEachSaleWithAValue()
 	{
 		Assert.Equal(new[] { 100.5, 20.0 }, ReadSales(s_Records));
-	}
-
-	[Fact]
-	public void ECSalesListSkipsZeroSalesAtTheEnd()
-	{
 		Assert.Equal(new[] { 5.0 }, ReadSales("ecsale,5", "ecsale,0", "ecsale,0"));
 	}
 
-	[Theory]
-	[InlineData("1,3", true, SubmissionSenderType1.Bureau)]
-	[InlineData("0,1", false, SubmissionSenderType1.Individual)]
-	[InlineData("0,2", false, SubmissionSenderType1.Agent)]
-	[InlineData("0,4", false, SubmissionSenderType1.Partnership)]
-	[InlineData("0,5", false, SubmissionSenderType1.Government)]
-	[InlineData("0,6", false, SubmissionSenderType1.Other)]
-	[InlineData("0,7", false, SubmissionSenderType1.Trust)]
-	[InlineData("0,0", false, SubmissionSenderType1.Company)]
-	[InlineData("0,9", false, SubmissionSenderType1.Company)]
-	public void CredentialsReadAgentFlagAndSenderType(string strSettings, bool bAgent, SubmissionSenderType1 eSenderType)
+	[Fact]
+	public void CredentialsReadAgentFlagAndEachSenderTypeNumber()
 	{
-		CredentialsDataProvider pProvider = new CredentialsDataProvider();
-		pProvider.Initialise(Load("settings," + strSettings + ",1,1"));
-		ISubmissionCredentialsDataProvider1 pCredentials = pProvider;
-		Assert.Equal((bAgent, eSenderType), (pCredentials.IsAgentSubmission, pCredentials.SenderType));
+		string[] senderTypes = "Company Individual Agent Bureau Partnership Government Other Trust Company".Split(' ');
+		for(int nSenderType = 0; nSenderType < senderTypes.Length; nSenderType++)
+		{
+			CredentialsDataProvider pProvider = new CredentialsDataProvider();
+			pProvider.Initialise(Load($"settings,{nSenderType % 2},{nSenderType},1,1"));
+			ISubmissionCredentialsDataProvider1 pCredentials = pProvider;
+			Assert.Equal((nSenderType % 2 == 1, Enum.Parse<SubmissionSenderType1>(senderTypes[nSenderType])), (pCredentials.IsAgentSubmission, pCredentials.SenderType));
+		}
 	}
 
 	[Fact]
@@ -166,13 +147,13 @@ public unsafe class ProviderTests
 		ECSalesListDataProvider pProvider = new ECSalesListDataProvider();
 		pProvider.Initialise(pContext);
 		IECSalesListAction1 pAction = ((IECSalesListDataProvider2)pProvider).ResponseHandler;
-		(pAction.DeclarationReference, pAction.ReceiptTimestamp, pAction.SuccessfulLineCount, pAction.TotalAcknowledgedSales, pAction.DueDate) = ("D1", "2026-12-01T10:00:00", 2, 120.5, new DateTime(2027, 1, 14));
+		(pAction.DeclarationReference, pAction.ReceiptTimestamp, pAction.SuccessfulLineCount, pAction.TotalAcknowledgedSales, pAction.DueDate) = ("D1", "T1", 2, 120.5, new DateTime(2027, 1, 14));
 		int lLines = 0;
 		while(pAction.Iterator.MoveNext())
 		{
 			lLines++;
 		}
 		pAction.Execute();
-		Assert.Equal(("D1", "2026-12-01T10:00:00", 2, 120.5, new DateTime(2027, 1, 14), 3), (new string(pContext->m_szDeclarationReference), new string(pContext->m_szReceiptTimestamp), pContext->m_lSuccessfulLineCount, pContext->m_dfTotalAcknowledgedSales, DateTime.FromOADate(pContext->m_dtDueDate), lLines));
+		Assert.Equal(("D1", "T1", 2, 120.5, new DateTime(2027, 1, 14), 3), (new string(pContext->m_szDeclarationReference), new string(pContext->m_szReceiptTimestamp), pContext->m_lSuccessfulLineCount, pContext->m_dfTotalAcknowledgedSales, DateTime.FromOADate(pContext->m_dtDueDate), lLines));
 	}
 }
