@@ -1,5 +1,4 @@
-// Stand-in for the e-submission component's API: the enums and interfaces that its engine reads the
-// data providers through. Only the members that the providers give are declared; the engine itself is not here.
+// Stand-in for the e-submission component's API: the enums and interfaces its engine reads the providers through.
 using System.Runtime.InteropServices;
 
 public enum YesNoNAType1 { Yes, No, NA }

@@ -1,6 +1,5 @@
-// Stand-in for the accounting application's native record layer: the submission context, its records and
-// references, and the NativeMethods calls into it. Records live in unmanaged memory; a reference holds a
-// handle (0 for no record, records 4 apart), and each list of the context is a range of handles [first, last).
+// Stand-in for the accounting application's native record layer. Records live in unmanaged memory; a reference
+// holds a handle (0 for none, records 4 apart), and each list of the context is a range of handles [first, last).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -77,7 +76,7 @@ public static unsafe partial class NativeMethods
 		pList->m_uLast = handle + 4;
 	}
 
-	// Builds a context from lines "<kind>,<field>,...", standing in for the application's database; records of one kind get handles in order.
+	// Builds a context from lines "<kind>,<field>,..." in place of the application's database.
 	public static CSubmissionContext* LoadSubmissionContext(IEnumerable<string> lines)
 	{
 		CSubmissionContext* pContext = New<CSubmissionContext>();
