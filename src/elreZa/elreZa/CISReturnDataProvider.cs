@@ -36,7 +36,7 @@ public virtual unsafe YesNoNAType1 EmploymentStatusDeclaration
 {
 get
 {
-	CDPersistentCISReturn* pReturn = (CDPersistentCISReturn*)NativeMethods.GetCISReturnRecord((NativeCISReturnRef*)m_pImpl);
+	CDPersistentCISReturn* pReturn = NativeMethods.GetCISReturnRecord((NativeCISReturnRef*)m_pImpl);
 	if(NativeMethods.GetEmploymentStatusFlag(pReturn) == 0)
 	{
 		GC.KeepAlive(this);
@@ -50,7 +50,7 @@ public virtual unsafe YesNoNAType1 VerificationDeclaration
 {
 get
 {
-	CDPersistentCISReturn* pReturn = (CDPersistentCISReturn*)NativeMethods.GetCISReturnRecord((NativeCISReturnRef*)m_pImpl);
+	CDPersistentCISReturn* pReturn = NativeMethods.GetCISReturnRecord((NativeCISReturnRef*)m_pImpl);
 	if(NativeMethods.GetVerificationFlag(pReturn) == 0)
 	{
 		GC.KeepAlive(this);
@@ -71,7 +71,7 @@ public virtual unsafe YesNoNAType1 InactivityDeclaration
 {
 get
 {
-	CDPersistentCISReturn* pReturn = (CDPersistentCISReturn*)NativeMethods.GetCISReturnRecord((NativeCISReturnRef*)m_pImpl);
+	CDPersistentCISReturn* pReturn = NativeMethods.GetCISReturnRecord((NativeCISReturnRef*)m_pImpl);
 	if(NativeMethods.GetInactivityFlag(pReturn) == 0)
 	{
 		GC.KeepAlive(this);
@@ -121,7 +121,7 @@ get
 	NativeSubcontractorReturnRef* pCurrent = (NativeSubcontractorReturnRef*)((byte*)m_pImpl + 12);
 	if(NativeMethods.HasSubcontractorReturn(pCurrent))
 	{
-		CDPersistentCISSubcontractorReturn* pReturn = (CDPersistentCISSubcontractorReturn*)NativeMethods.GetSubcontractorReturn(pCurrent);
+		CDPersistentCISSubcontractorReturn* pReturn = NativeMethods.GetSubcontractorReturn(pCurrent);
 		double dfValue = NativeMethods.GetTotalPaymentsValue(NativeMethods.GetTotalPaymentsField(pReturn));
 		GC.KeepAlive(this);
 		return dfValue;
@@ -137,7 +137,7 @@ get
 	NativeSubcontractorReturnRef* pCurrent = (NativeSubcontractorReturnRef*)((byte*)m_pImpl + 12);
 	if(NativeMethods.HasSubcontractorReturn(pCurrent))
 	{
-		CDPersistentCISSubcontractorReturn* pReturn = (CDPersistentCISSubcontractorReturn*)NativeMethods.GetSubcontractorReturn(pCurrent);
+		CDPersistentCISSubcontractorReturn* pReturn = NativeMethods.GetSubcontractorReturn(pCurrent);
 		double dfValue = NativeMethods.GetCostOfMaterialsValue(NativeMethods.GetCostOfMaterialsField(pReturn));
 		GC.KeepAlive(this);
 		return dfValue;
@@ -153,7 +153,7 @@ get
 	NativeSubcontractorReturnRef* pCurrent = (NativeSubcontractorReturnRef*)((byte*)m_pImpl + 12);
 	if(NativeMethods.HasSubcontractorReturn(pCurrent))
 	{
-		CDPersistentCISSubcontractorReturn* pReturn = (CDPersistentCISSubcontractorReturn*)NativeMethods.GetSubcontractorReturn(pCurrent);
+		CDPersistentCISSubcontractorReturn* pReturn = NativeMethods.GetSubcontractorReturn(pCurrent);
 		double dfValue = NativeMethods.GetTotalDeductedValue(NativeMethods.GetTotalDeductedField(pReturn));
 		GC.KeepAlive(this);
 		return dfValue;

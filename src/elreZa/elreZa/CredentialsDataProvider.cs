@@ -40,7 +40,7 @@ public virtual unsafe bool IsAgentSubmission
 {
 get
 {
-	if(NativeMethods.HasSettings((NativeRecord*)m_pImpl) && NativeMethods.GetAgentSubmissionFlag((CDPersistentESubmissionSettings*)NativeMethods.GetSettings((NativeRecord*)m_pImpl)) == 1)
+	if(NativeMethods.HasSettings((NativeRecord*)m_pImpl) && NativeMethods.GetAgentSubmissionFlag(NativeMethods.GetSettings((NativeRecord*)m_pImpl)) == 1)
 	{
 		GC.KeepAlive(this);
 		return true;
@@ -53,7 +53,7 @@ public virtual unsafe SubmissionSenderType1 SenderType
 {
 get
 {
-	switch((int)NativeMethods.GetSenderType((CDPersistentESubmissionSettings*)NativeMethods.GetSettings((NativeRecord*)m_pImpl)))
+	switch(NativeMethods.GetSenderType(NativeMethods.GetSettings((NativeRecord*)m_pImpl)))
 	{
 	case 1:
 		return SubmissionSenderType1.Individual;
