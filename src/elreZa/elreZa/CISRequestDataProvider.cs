@@ -35,11 +35,9 @@ public virtual CISRequestActionType1 Action
 {
 	get
 	{
-		SubcontractorDataProvider pSubcontractors;
-		pSubcontractors = m_pSubcontractors;
-		if(pSubcontractors != null)
+		if(m_pSubcontractors != null)
 		{
-			return pSubcontractors.GetAction();
+			return m_pSubcontractors.GetAction();
 		}
 
 	return CISRequestActionType1.Verify;
@@ -57,8 +55,7 @@ public virtual unsafe ICISResponseAction1 ResponseHandler
 {
 get
 {
-	CISResponseAction pResponseAction;
-	pResponseAction = new CISResponseAction();
+	CISResponseAction pResponseAction = new CISResponseAction();
 	pResponseAction.Initialise(m_pContext);
 	return pResponseAction;
 }
@@ -80,12 +77,10 @@ public unsafe void Initialise(/*native*/ CSubmissionContext* pContext)
 {
 	m_pContext = pContext;
 	NativeMethods.PrepareSubmissionContext(pContext);
-	SubcontractorDataProvider pSubcontractors;
 	m_pContractor = new ContractorDataProvider2();
 	m_pContractor.Initialise(pContext);
-	pSubcontractors = new SubcontractorDataProvider();
-	m_pSubcontractors = pSubcontractors;
-	pSubcontractors.Initialise(pContext);
+	m_pSubcontractors = new SubcontractorDataProvider();
+	m_pSubcontractors.Initialise(pContext);
 	GC.KeepAlive(this);
 }
 

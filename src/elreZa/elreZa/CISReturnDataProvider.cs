@@ -90,9 +90,8 @@ public virtual unsafe bool MoveNext()
 	{
 		NativeMethods.AssignSubcontractorReturnRef(pCurrent, current);
 		*(int*)((byte*)m_pImpl + 8) += 4;
-		SubcontractorReturnDataProvider pCurrentSC = new SubcontractorReturnDataProvider();
-		pCurrentSC.Initialise(pCurrent);
-		m_pCurrentSC = pCurrentSC;
+		m_pCurrentSC = new SubcontractorReturnDataProvider();
+		m_pCurrentSC.Initialise(pCurrent);
 		GC.KeepAlive(this);
 		return true;
 	}

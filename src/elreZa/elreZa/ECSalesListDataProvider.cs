@@ -46,9 +46,8 @@ public unsafe void Initialise(/*native*/ CSubmissionContext* pContext)
 {
 	m_pContext = pContext;
 	NativeMethods.PrepareSubmissionContext(pContext);
-	ECSaleDataProvider pECSales = new ECSaleDataProvider();
-	m_pECSales = pECSales;
-	pECSales.Initialise(pContext);
+	m_pECSales = new ECSaleDataProvider();
+	m_pECSales.Initialise(pContext);
 	GC.KeepAlive(this);
 }
 
